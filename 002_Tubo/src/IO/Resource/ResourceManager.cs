@@ -1,0 +1,96 @@
+using System;
+
+using FentaLin.Audio;
+using FentaLin.Graphics;
+using FentaLin.Util;
+
+namespace Tubo.IO.Resource
+{
+	/// <summary>
+	/// ResourceManager class.
+	/// </summary>
+	public class ResourceManager : AbstractResourceManager
+	{
+		/// <summary>
+		/// コンストラクタです.
+		/// </summary>
+		public ResourceManager()
+		{
+		}
+		/// <summary>
+		/// インスタンス生成.
+		/// </summary>
+		public static ResourceManager CreateInstance()
+		{
+			ResourceManager instance = new ResourceManager();
+			return instance;
+		}
+		/// <summary>
+		/// Chooses the resource type from the extension; other extensions give null and nothing is
+		/// loaded.
+		/// </summary>
+		protected override AbstractResource Factory(Request request)
+		{
+			string prefix = AbstractResource.ToPrefix(request.Path);
+			if (prefix != null)
+			{
+				if (prefix.Equals("png") || prefix.Equals("jpg"))
+				{
+					return new ResImage(request.Path);
+				}
+				if (prefix.Equals("mp3"))
+				{
+					return new ResAudioMp3(request.Path);
+				}
+				if (prefix.Equals("wav"))
+				{
+					return new ResAudioWav(request.Path);
+				}
+			}
+			return null;
+		}
+		/// <summary>
+		/// Loads on demand if the name was never requested; if that load fails, resource stays null
+		/// and the Prefix access throws.
+		/// </summary>
+		public DalvitixImage GetImage(string name)
+		{
+			AbstractResource resource = Get(name);
+			if (resource == null)
+			{
+				Debug.Log("Tubo.IO.Resource.ResourceManager.GetImage: NotLoaded Path="+name);
+				Load(new Request(name, 0));
+				resource = Get(name);
+			}
+			// Returns null when the name refers to a non-image resource.
+			if (resource.Prefix.Equals("png") || resource.Prefix.Equals("jpg"))
+			{
+				return resource.Data as DalvitixImage;
+			}
+			return null;
+		}
+		public AbstractDalvitixAudioData GetAudio(string name)
+		{
+			AbstractResource resource = Get(name);
+			if (resource == null)
+			{
+				Debug.Log("Tubo.IO.Resource.ResourceManager.GetAudio: NotLoaded Path="+name);
+				Load(new Request(name, 0));
+				resource = Get(name);
+			}
+			// Returns null when the name refers to a non-audio resource.
+			if (resource.Prefix.Equals("mp3") || resource.Prefix.Equals("wav"))
+			{
+				return resource.Data as AbstractDalvitixAudioData;
+			}
+			return null;
+		}
+		public void DebugTrace()
+		{
+			foreach (AbstractResource resource in base.Values)
+			{
+				Debug.Log("Tubo.IO.Resource.ResourceManager.DebugTrace: "+resource);
+			}
+		}
+	}
+}
