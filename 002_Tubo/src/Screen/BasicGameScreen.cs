@@ -40,7 +40,7 @@ namespace Tubo.Screen {
 			if (g == null) {
 				g = new TuboGraphics();
 				// TUBO はランドスケープで良いので固定に設定
-				mRotate = Rotate.LANDSCAPE_RIGHT;
+				mRotate = Rotate.RIGHT;
 				g.mDalvitixGraphics.RotationZ = DalvitixMotion.GetRotationZ(0.0f, mRotate);
 				g.mDalvitixGraphics.Scale = DalvitixGraphicsContext.GetMinScale(new Vector2(455, 320));
 
@@ -85,17 +85,17 @@ namespace Tubo.Screen {
 					// This break leaves the foreach, so only the first touch in the list is used.
 					break;
 				}
+			}
+			
+			// 取得出来なかったら
+			if (touch == 0) {
+				// タッチ状態を解除
+				mPressFlag = false;
+				mReleaseFlag = false;
 				
-				// 取得出来なかったら
-				if (touch == 0) {
-					// タッチ状態を解除
-					mPressFlag = false;
-					mReleaseFlag = false;
-					
-					// 座標の解除
-					mPressX = 0;
-					mPressY = 0;
-				}
+				// 座標の解除
+				mPressX = 0;
+				mPressY = 0;
 			}
 			
 			base.Update();
@@ -108,7 +108,7 @@ namespace Tubo.Screen {
 			// 傾き検出用
 			Rotate rot = DalvitixMotion.GetRotate(Motion.GetData(0));
 			mRotateCount += 1;
-			if ((rot == mRotate) || (rot == Rotate.UNKNOWN)) {
+			if ((rot == mRotate) || (rot == Rotate.NONE)) {
 				mRotateCount = 0;
 			}
 			
@@ -119,17 +119,17 @@ namespace Tubo.Screen {
 				float r = DalvitixMotion.GetRotationZ(g.mDalvitixGraphics.RotationZ, rot);
 				float s = g.mDalvitixGraphics.Scale;
 				switch (rot) {
-				case Rotate.UNKNOWN:
+				case Rotate.NONE:
 					isChange = false;
 					break;
-				case Rotate.PORTRAIT_UP:
-				case Rotate.PORTRAIT_DOWN:
+				case Rotate.BASIC:
+				case Rotate.VFLIP:
 					// The view never turns to portrait; only the scale target changes.
 					isChange = false;
 					s = DalvitixGraphicsContext.GetMinScale(new Vector2(320, 455));
 					break;
-				case Rotate.LANDSCAPE_LEFT:
-				case Rotate.LANDSCAPE_RIGHT:
+				case Rotate.LEFT:
+				case Rotate.RIGHT:
 					isChange = true;
 					s = DalvitixGraphicsContext.GetMinScale(new Vector2(455, 320));
 					break;

@@ -13,7 +13,7 @@ namespace Tubo.Screen
 		private int mCount;
 		private string[] mImageLogo = new string[]
 		{
-			"Application/res/image/logo/bg_cyvalix.png",
+			"/Application/res/image/logo/bg_cyvalix.png",
 		};
 		
 		/// <summary>

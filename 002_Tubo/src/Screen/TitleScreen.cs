@@ -259,7 +259,7 @@ namespace Tubo.Screen
 					mPress[1] = 1;
 					if(mReleaseFlag)
 					{
-						Sce.PlayStation.Core.Environment.Shell.Action shell = Sce.PlayStation.Core.Environment.Shell.Action.BrowserAction("http://www.youtube.com/watch?v=rExdKpNyA9M");
+						Sce.PlayStation.Core.Environment.Shell.Action shell = Sce.PlayStation.Core.Environment.Shell.Action.BrowserAction(GameParam.MOVIE_URL);
 						Sce.PlayStation.Core.Environment.Shell.Execute( ref shell );
 			
 						PressClear();
@@ -271,7 +271,7 @@ namespace Tubo.Screen
 					mPress[2] = 1;
 					if(mReleaseFlag)
 					{
-						Sce.PlayStation.Core.Environment.Shell.Action shell = Sce.PlayStation.Core.Environment.Shell.Action.BrowserAction("http://www.cydadex.co.jp/legmassage/");
+						Sce.PlayStation.Core.Environment.Shell.Action shell = Sce.PlayStation.Core.Environment.Shell.Action.BrowserAction(GameParam.WEBTO_URL);
 						Sce.PlayStation.Core.Environment.Shell.Execute( ref shell );
 			
 						PressClear();
