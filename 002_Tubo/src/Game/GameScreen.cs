@@ -959,7 +959,7 @@ namespace Tubo.Game {
 				if(tubo_ctr[work, (int)TuboInfo.TBC_LIVE] == 0) {
 					bool err = false;
 					for(int i = 0 ; i < 12 ; i++) {
-						if(tubo_ctr[work, (int)TuboInfo.TBC_LIVE] == 1) {
+						if(tubo_ctr[i, (int)TuboInfo.TBC_LIVE] == 1) {
 							int x = Math.Abs(GameGlobal.Data[i][(int)TuboData.XPOS] - GameGlobal.Data[work][(int)TuboData.XPOS]);
 							int y = Math.Abs(GameGlobal.Data[i][(int)TuboData.YPOS] - GameGlobal.Data[work][(int)TuboData.YPOS]);
 							int range = GameGlobal.Data[work][(int)TuboData.RANGE]+GameGlobal.Data[i][(int)TuboData.RANGE];
