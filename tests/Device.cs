@@ -22,9 +22,10 @@ namespace Tubo.Tests
 
 		public static StringWriter Output;
 
-		/// <summary>Starts GameMain.Main and stops its loop after the first frame.</summary>
-		public static void Start(string lang = "en_US.UTF-8")
+		/// <summary>Starts GameMain.Main and stops its loop after the first frame; the stored tickets go first unless kept.</summary>
+		public static void Start(string lang = "en_US.UTF-8", bool keepSave = false)
 		{
+			if (!keepSave) { File.Delete("/Documents/Save/Ticket.bin"); }
 			Environment.SetEnvironmentVariable("LANG", lang);
 			Touch.Reset();
 			Output = new StringWriter();
