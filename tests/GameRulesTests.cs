@@ -142,6 +142,17 @@ namespace Tubo.Tests
 			}
 		}
 
+		[Fact]
+		public void EachGameScreenSpawnsInItsOwnOrder()
+		{
+			Device.Start();
+			FieldInfo random = typeof(GameScreen).GetField("rdm", BindingFlags.Instance | BindingFlags.NonPublic);
+			Random first = (Random)random.GetValue(new GameScreen());
+			System.Threading.Thread.Sleep(20);
+			Random second = (Random)random.GetValue(new GameScreen());
+			Assert.NotEqual(first.Next(), second.Next());
+		}
+
 		[Theory]
 		[InlineData(0, "rank_c.png", 3)]
 		[InlineData(850, "rank_a.png", 1)]

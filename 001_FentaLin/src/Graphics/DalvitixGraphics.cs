@@ -44,11 +44,6 @@ namespace FentaLin.Graphics
 		public override void Clear ()
 		{
 			mGraphicsContext.Clear();
-			
-			// Clears the shader references after clearing the screen, so later draw calls use
-			// these null fields.
-			mPolygon = null;
-			mSprite = null;
 		}
 
 		public override void Render ()

@@ -147,7 +147,7 @@ namespace Tubo.Game {
 			
 			DateTime date = DateTime.Now;
 			TimeSpan span = date.Subtract(new DateTime(2000, 1, 1));
-			int milliSec = (int)span.TotalMilliseconds;
+			int milliSec = (int)(long)span.TotalMilliseconds;
 			
 			// The seed comes from the current time, so spawn order changes from one screen to the
 			// next.
