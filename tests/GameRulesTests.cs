@@ -13,10 +13,6 @@ namespace Tubo.Tests
 {
 	public class GameRulesTests
 	{
-		private static GameScreen Game { get { return Device.Screen as GameScreen; } }
-
-		private static int[,] Slots { get { return (int[,])typeof(GameScreen).GetField("tubo_ctr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game); } }
-
 		/// <summary>A label whose folder is a new one under /tmp, holding the files given.</summary>
 		private static string Label(params string[] files)
 		{
@@ -62,9 +58,7 @@ namespace Tubo.Tests
 			Assert.True(GameGlobal.IsTicket());
 			GameGlobal.NewGame("GAL003");
 			Assert.False(GameGlobal.IsTicket());
-			PurchaseGlobal.Purchase.MarkTicketValid("GAL003");
-			PurchaseGlobal.Purchase.GetProductInfo(null);
-			PurchaseGlobal.Purchase.GetTicketInfo();
+			StoreTests.Own("GAL003");
 			StorageGlobal.TicketUpdate(PurchaseGlobal.Purchase.ProductList);
 			File.Delete("/Documents/Save/Ticket.bin");
 			Assert.True(GameGlobal.IsTicket());
@@ -74,13 +68,8 @@ namespace Tubo.Tests
 		private static int HoldLongest(int character)
 		{
 			GameTests.Play(character);
-			int slot = -1;
-			while (slot == -1)
-			{
-				Device.Step();
-				for (int i = 0; i < 12; i++) { if (Slots[i, 0] == 1 && Slots[i, 1] == 1) { slot = i; } }
-			}
-			Slots[slot, 2] = 1;
+			int slot = GameTests.LiveSlot();
+			GameTests.Slots[slot, 2] = 1;
 			Device.Press(GameGlobal.Data[slot][0], GameGlobal.Data[slot][1]);
 			return slot;
 		}
@@ -116,7 +105,7 @@ namespace Tubo.Tests
 			GameGlobal.Clear[0] = 100000;
 			GameGlobal.Score = 99990;
 			int slot = GameTests.PressPoint();
-			Game.mFrameCount = 0;
+			GameTests.Game.mFrameCount = 0;
 			GameGlobal.Timer = 98;
 			Device.Until("clear.png");
 			Assert.Equal(99999, GameGlobal.Score);

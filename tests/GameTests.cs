@@ -1,19 +1,13 @@
 using System;
-using System.IO;
 using System.Reflection;
-using FentaLin.Graphics;
-using Sce.PlayStation.Core.Input;
 using Tubo.Game;
-using Tubo.Graphics;
-using Tubo.IO.Resource;
-using Tubo.Util;
 using Xunit;
 
 namespace Tubo.Tests
 {
 	public class GameTests
 	{
-		private static GameScreen Game { get { return Device.Screen as GameScreen; } }
+		public static GameScreen Game { get { return Device.Screen as GameScreen; } }
 
 		/// <summary>From the title top to the first stage of character i, through the help on a first pick.</summary>
 		public static void Play(int i, string lang = "en_US.UTF-8")
@@ -32,10 +26,10 @@ namespace Tubo.Tests
 			Assert.Equal(GameScreen.GameStep.PLAY, Game.mGameStep);
 		}
 
-		private static int[,] Slots { get { return (int[,])typeof(GameScreen).GetField("tubo_ctr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game); } }
+		public static int[,] Slots { get { return (int[,])typeof(GameScreen).GetField("tubo_ctr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game); } }
 
 		/// <summary>Steps until a point of the slots given has appeared and returns its slot.</summary>
-		private static int LiveSlot(params int[] slots)
+		public static int LiveSlot(params int[] slots)
 		{
 			for (int n = 0; n < 3000; n++)
 			{

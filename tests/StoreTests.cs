@@ -32,6 +32,14 @@ namespace Tubo.Tests
 			Device.Until("\"Add-on List\"]");
 		}
 
+		/// <summary>The store holds a valid ticket for the label, and the product and ticket information is fetched.</summary>
+		public static void Own(string label)
+		{
+			PurchaseGlobal.Purchase.MarkTicketValid(label);
+			PurchaseGlobal.Purchase.GetProductInfo(null);
+			PurchaseGlobal.Purchase.GetTicketInfo();
+		}
+
 		/// <summary>The check box of list row i.</summary>
 		private static void Tick(int row)
 		{
@@ -76,9 +84,7 @@ namespace Tubo.Tests
 		public void TicketsAreStoredAndReadAtTheNextStart()
 		{
 			Device.Start();
-			PurchaseGlobal.Purchase.MarkTicketValid("GAL004");
-			PurchaseGlobal.Purchase.GetProductInfo(null);
-			PurchaseGlobal.Purchase.GetTicketInfo();
+			Own("GAL004");
 			StorageGlobal.TicketUpdate(PurchaseGlobal.Purchase.ProductList);
 			Assert.True(File.Exists("/Documents/Save/Ticket.bin"));
 			Device.Start(keepSave: true);
@@ -149,9 +155,7 @@ namespace Tubo.Tests
 		public void CheckedProductsLeaveOutOwnedRows()
 		{
 			Device.Start();
-			PurchaseGlobal.Purchase.MarkTicketValid("GAL002");
-			PurchaseGlobal.Purchase.GetProductInfo(null);
-			PurchaseGlobal.Purchase.GetTicketInfo();
+			Own("GAL002");
 			AddonDialog addon = new AddonDialog(PurchaseGlobal.Purchase);
 			Assert.Empty(addon.GetCheckProduct());
 			addon.Show();
