@@ -25,9 +25,11 @@ namespace Tubo.Tests
 		/// <summary>Starts GameMain.Main and stops its loop after the first frame; the stored tickets go first unless kept.</summary>
 		public static void Start(string lang = "en_US.UTF-8", bool keepSave = false)
 		{
-			if (!keepSave) { File.Delete("/Documents/Save/Ticket.bin"); }
+			if (!keepSave && File.Exists("/Documents/Save/Ticket.bin")) { File.Delete("/Documents/Save/Ticket.bin"); }
 			Environment.SetEnvironmentVariable("LANG", lang);
 			Touch.Reset();
+			// The view that the game screens share starts anew, as in a new run.
+			typeof(BasicGameScreen).GetField("g", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			Output = new StringWriter();
 			Console.SetOut(Output);
 			GraphicsContext.AfterSwap = () => DalvitixFramework.Instance.Abort();

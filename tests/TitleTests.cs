@@ -92,6 +92,23 @@ namespace Tubo.Tests
 			Assert.Equal(-13, back.Y, 0);
 		}
 
+		[Fact]
+		public void TiltToTheOtherSideTurnsTheViewHalfATurn()
+		{
+			Device.ToTitle();
+			Touch.Feed("tilt 1 0 0");
+			Device.Step(16);
+			System.Threading.Thread.Sleep(1000);
+			Device.Step();
+			Device.TapScreen(458, 146);
+			Device.Step();
+			Assert.Contains("bg_title_e.png", Device.Frame);
+			// Game 86,240 now lies at pixel 480 - 1.7*(227 - 240), 272 - 1.7*(86 - 160).
+			Device.TapScreen(502, 398);
+			Device.Step();
+			Assert.Contains("bg_title_n.png", Device.Frame);
+		}
+
 		[Theory]
 		[InlineData(0.0f, -1.0f, 0.0f, Rotate.BASIC)]
 		[InlineData(0.0f, 1.0f, 0.0f, Rotate.VFLIP)]
