@@ -19,7 +19,7 @@ namespace Tubo.Tests
 {
 	public class FentaLinTests
 	{
-		/// <summary>Serves the body at /data and 404 elsewhere on a free port of 127.0.0.1 until disposed.</summary>
+		/// <summary>Answers 404 at /none and serves the body elsewhere (at /slow after 300 ms) on a free port of 127.0.0.1 until disposed.</summary>
 		private class Server : IDisposable
 		{
 			private HttpListener mListener = new HttpListener();
@@ -36,7 +36,8 @@ namespace Tubo.Tests
 						while (true)
 						{
 							HttpListenerContext context = mListener.GetContext();
-							if (context.Request.Url.AbsolutePath == "/data") { context.Response.OutputStream.Write(body, 0, body.Length); }
+							if (context.Request.Url.AbsolutePath == "/slow") { Thread.Sleep(300); }
+							if (context.Request.Url.AbsolutePath != "/none") { context.Response.OutputStream.Write(body, 0, body.Length); }
 							else { context.Response.StatusCode = 404; }
 							context.Response.Close();
 						}
@@ -121,6 +122,14 @@ namespace Tubo.Tests
 					Assert.Equal(path == "none" ? HttpStatusCode.NotFound : HttpStatusCode.OK, download.HttpWebResponse.StatusCode);
 					if (path == "data") { Assert.Equal(body, download.Stream.ToArray()); }
 				}
+				// A second Start while the first request waits leaves only the second one's result.
+				HttpDownload again = new HttpDownload();
+				again.Start(server.Url + "slow");
+				again.Start(server.Url + "data");
+				while (again.IsBusy) { Thread.Sleep(10); }
+				Thread.Sleep(500);
+				Assert.False(again.IsError);
+				Assert.Equal(body, again.Stream.ToArray());
 			}
 			HttpDownload refused = new HttpDownload();
 			refused.Start("http://127.0.0.1:" + FreePort() + "/");

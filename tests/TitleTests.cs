@@ -57,6 +57,10 @@ namespace Tubo.Tests
 			BasicScreen title = Device.Screen;
 			Device.Tap(244, 429);
 			Device.Until("help_455_e.png");
+			// A pushed screen that swaps to another still leads back with Pop.
+			Device.Screen.Swap(new HelpScreen(HelpScreen.MODE.HELP));
+			Device.Step(20);
+			Device.Until("help_455_e.png");
 			Device.Tap(160, 200);
 			Device.Until("bg_title_n.png");
 			Assert.Same(title, Device.Screen);
@@ -129,6 +133,7 @@ namespace Tubo.Tests
 		[InlineData(3.0f, Rotate.VFLIP, 3.1416f)]
 		[InlineData(12.7664f, Rotate.BASIC, 12.5664f)]
 		[InlineData(-1.5708f, Rotate.NONE, 0.0f)]
+		[InlineData(-5.0f, Rotate.RIGHT, -7.854f)]
 		public void GetRotationZTakesTheShortestWay(float now, Rotate rotate, float expected)
 		{
 			Assert.Equal(expected, DalvitixMotion.GetRotationZ(now, rotate), 3);
@@ -162,6 +167,8 @@ namespace Tubo.Tests
 			manager.Load(new Request("/Application/Tubo.csproj", 0));
 			manager.Load(new Request("/Application/res/none.png", 0));
 			Assert.Empty(manager);
+			Assert.Null(manager.GetImage("/Application/res/none.png"));
+			Assert.Null(manager.GetAudio("/Application/res/none.wav"));
 		}
 
 		[Fact]

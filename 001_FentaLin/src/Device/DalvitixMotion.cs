@@ -62,7 +62,7 @@ namespace FentaLin.Device
 			{
 				n += (float)(2.0 * Math.PI);
 			}
-			if ((float)Math.PI < n)
+			while ((float)Math.PI < n)
 			{
 				n -= (float)(2.0 * Math.PI);
 			}

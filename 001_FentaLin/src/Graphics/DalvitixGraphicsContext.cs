@@ -93,6 +93,7 @@ namespace FentaLin.Graphics
 			var buffer = new byte[stream.Length];
 			// A single Read call is assumed to fill the entire buffer.
 			stream.Read(buffer, 0, buffer.Length);
+			stream.Dispose();
 			
 			var shader = new ShaderProgram(buffer);
 			// Uniform index 0 is bound to u_WorldMatrix, which DalvitixGraphics sets through
@@ -112,6 +113,7 @@ namespace FentaLin.Graphics
 			var stream = assembly.GetManifestResourceStream(path);
 			var buffer = new byte[stream.Length];
 			stream.Read(buffer, 0, buffer.Length);
+			stream.Dispose();
 			
 			var shader = new ShaderProgram(buffer);
 			shader.SetUniformBinding(0, "u_WorldMatrix");

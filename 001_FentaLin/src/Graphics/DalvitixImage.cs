@@ -45,6 +45,8 @@ namespace FentaLin.Graphics
 			image.mTexture.SetFilter(TextureFilterMode.Linear);
 			image.mTexture.SetPixels(0, tImage.ToBuffer(), 0, 0, w, h);
 
+			tImage.Dispose();
+
 			return image;
 		}
 

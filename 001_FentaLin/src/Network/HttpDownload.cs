@@ -17,6 +17,7 @@ namespace FentaLin.Network
 		private byte[] mBuffer;
 		private HttpWebRequest mHttpWebRequest;
 		private HttpWebResponse mHttpWebResponse;
+		private Stream mResponseStream;
 		private bool mBusy;
 		private bool mError;
 		public MemoryStream Stream {
@@ -58,7 +59,8 @@ namespace FentaLin.Network
 		
 		public void Start(string url)
 		{
-			// Calling Start again disposes the previous stream and response through Init.
+			// Calling Start again disposes the previous stream and response through Init, and the
+			// callbacks of the previous request are dropped.
 			Debug.Log("FentaLin.Network.HttpDownload.Start: Url=" + url);
 			
 			// 初期化
@@ -88,6 +90,7 @@ namespace FentaLin.Network
 			mBuffer = new byte[1024 * 16];
 			mHttpWebRequest = null;
 			mHttpWebResponse = null;
+			mResponseStream = null;
 			mBusy = true;
 			mError = false;
 		}
@@ -109,10 +112,13 @@ namespace FentaLin.Network
 		
 		private void ResponseCallback(IAsyncResult ar)
 		{
+			if (ar.AsyncState != mHttpWebRequest) {
+				return;
+			}
 			try {
 				// An abort from the timeout surfaces here as a WebException with RequestCanceled.
 				mHttpWebResponse = (HttpWebResponse)mHttpWebRequest.EndGetResponse(ar);
-				var stream = mHttpWebResponse.GetResponseStream();
+				var stream = mResponseStream = mHttpWebResponse.GetResponseStream();
 				// Reading chains through ReadCallback until EndRead returns 0.
 				stream.BeginRead(mBuffer, 0, mBuffer.Length, ReadCallback, stream);
 				Debug.Log("FentaLin.Network.HttpDownload.ResponseCallback: Success StatusCode=" + mHttpWebResponse.StatusCode);
@@ -128,6 +134,9 @@ namespace FentaLin.Network
 		
 		private void ReadCallback(IAsyncResult ar)
 		{
+			if (ar.AsyncState != mResponseStream) {
+				return;
+			}
 			try {
 				var stream = (Stream)ar.AsyncState;
 				var size = stream.EndRead(ar);

@@ -174,6 +174,7 @@ namespace Tubo.Game {
 				reader = new StreamReader(ToFullPath(".addon"));
 				// If the file is missing or unreadable, mIsAddon keeps its earlier value.
 				mIsAddon = int.Parse(reader.ReadLine());
+				reader.Close();
 			} catch (Exception) {
 			}
 
@@ -190,6 +191,7 @@ namespace Tubo.Game {
 						mStageMax = int.Parse(line);
 					}
 				}
+				reader.Close();
 			} catch (Exception) {
 			}
 
@@ -207,6 +209,7 @@ namespace Tubo.Game {
 						mClear.Add(int.Parse(line));
 					}
 				}
+				reader.Close();
 			} catch (Exception) {
 			}
 			
@@ -222,6 +225,7 @@ namespace Tubo.Game {
 						mRank.Add(line.Split('\t'));
 					}
 				}
+				reader.Close();
 			} catch (Exception) {
 			}
 			(mRank as List<string[]>).Reverse();
@@ -238,6 +242,7 @@ namespace Tubo.Game {
 						mInfoJa.Add(line.Split('\t'));
 					}
 				}
+				reader.Close();
 			} catch (Exception) {
 			}
 			
@@ -253,6 +258,7 @@ namespace Tubo.Game {
 						mInfoEn.Add(line.Split('\t'));
 					}
 				}
+				reader.Close();
 			} catch (Exception) {
 			}
 		}
@@ -281,6 +287,7 @@ namespace Tubo.Game {
 						mData.Add(value);
 					}
 				}
+				reader.Close();
 			} catch (Exception) {
 			}
 		}

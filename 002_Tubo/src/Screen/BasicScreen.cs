@@ -272,9 +272,9 @@ namespace Tubo.Screen {
 			State = STATE.FADEOUT;
 			mChange     = CHANGE.SWAP;
 			mNextScreen = next;
-			// The back link lets the next screen Pop back here and lets Disconnect drop this
-			// screen once it is removed.
-			mNextScreen.mBackScreen = this;
+			// This screen is removed, so the next one takes its back link and Pops to where this
+			// one would have.
+			mNextScreen.mBackScreen = mBackScreen;
 		}
 		
 		/// <summary>

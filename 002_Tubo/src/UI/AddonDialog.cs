@@ -159,7 +159,7 @@ namespace Tubo.UI
 					this.ButtonNG.Visible = true;
 
 					// Transform "ButtonOK" widget for portrait
-					this.ButtonOK.SetPosition (20.0f, 399.0f);
+					this.ButtonOK.SetPosition (246.0f, 399.0f);
 					this.ButtonOK.SetSize (214.0f, 56.0f);
 					this.ButtonOK.Anchors = Anchors.None;
 					this.ButtonOK.Visible = true;

@@ -158,7 +158,7 @@ namespace Tubo.UI
 			ButtonNG.Anchors = Sce.PlayStation.HighLevel.UI.Anchors.None; 
 			ButtonNG.Visible = true; 
 
-			ButtonOK.SetPosition(20f, 399f); 
+			ButtonOK.SetPosition(246f, 399f); 
 			ButtonOK.SetSize(214f, 56f); 
 			ButtonOK.Anchors = Sce.PlayStation.HighLevel.UI.Anchors.None; 
 			ButtonOK.Visible = true; 

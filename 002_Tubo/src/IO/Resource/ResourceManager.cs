@@ -50,8 +50,7 @@ namespace Tubo.IO.Resource
 			return null;
 		}
 		/// <summary>
-		/// Loads on demand if the name was never requested; if that load fails, resource stays null
-		/// and the Prefix access throws.
+		/// Loads on demand if the name was never requested; if that load fails, null is returned.
 		/// </summary>
 		public DalvitixImage GetImage(string name)
 		{
@@ -62,8 +61,8 @@ namespace Tubo.IO.Resource
 				Load(new Request(name, 0));
 				resource = Get(name);
 			}
-			// Returns null when the name refers to a non-image resource.
-			if (resource.Prefix.Equals("png") || resource.Prefix.Equals("jpg"))
+			// Returns null when the name refers to a non-image resource or to none.
+			if (resource != null && (resource.Prefix.Equals("png") || resource.Prefix.Equals("jpg")))
 			{
 				return resource.Data as DalvitixImage;
 			}
@@ -78,8 +77,8 @@ namespace Tubo.IO.Resource
 				Load(new Request(name, 0));
 				resource = Get(name);
 			}
-			// Returns null when the name refers to a non-audio resource.
-			if (resource.Prefix.Equals("mp3") || resource.Prefix.Equals("wav"))
+			// Returns null when the name refers to a non-audio resource or to none.
+			if (resource != null && (resource.Prefix.Equals("mp3") || resource.Prefix.Equals("wav")))
 			{
 				return resource.Data as AbstractDalvitixAudioData;
 			}
