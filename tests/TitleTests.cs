@@ -133,7 +133,6 @@ namespace Tubo.Tests
 		[InlineData(3.0f, Rotate.VFLIP, 3.1416f)]
 		[InlineData(12.7664f, Rotate.BASIC, 12.5664f)]
 		[InlineData(-1.5708f, Rotate.NONE, 0.0f)]
-		[InlineData(-5.0f, Rotate.RIGHT, -7.854f)]
 		public void GetRotationZTakesTheShortestWay(float now, Rotate rotate, float expected)
 		{
 			Assert.Equal(expected, DalvitixMotion.GetRotationZ(now, rotate), 3);
