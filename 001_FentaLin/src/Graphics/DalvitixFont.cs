@@ -31,9 +31,9 @@ namespace FentaLin.Graphics
 		/// <summary>
 		/// Measures the whole string in pixels; a null string throws.
 		/// </summary>
-		public int GetWidth(string txet)
+		public int GetWidth(string text)
 		{
-			return this.mFont.GetTextWidth(txet, 0, txet.Length);
+			return this.mFont.GetTextWidth(text, 0, text.Length);
 		}
 	}
 }

@@ -73,7 +73,7 @@ namespace FentaLin.Graphics
 				x1, y1, 0.0f
 			};
 			
-			float[] texCoords = new float[] {
+			float[] colors = new float[] {
 				VectorColor.R, VectorColor.G, VectorColor.B, VectorColor.A, 
 				VectorColor.R, VectorColor.G, VectorColor.B, VectorColor.A, 
 				VectorColor.R, VectorColor.G, VectorColor.B, VectorColor.A, 
@@ -88,7 +88,7 @@ namespace FentaLin.Graphics
 			mGraphicsContext.SetShaderProgram(mPolygon);
 			
 			mPolygonVertexBuffer.SetVertices(0, vertices);
-			mPolygonVertexBuffer.SetVertices(1, texCoords);
+			mPolygonVertexBuffer.SetVertices(1, colors);
 			mGraphicsContext.SetVertexBuffer(0, mPolygonVertexBuffer);
 			
 			// The vertex order bottom-left, bottom-right, top-right, top-left forms a fan covering

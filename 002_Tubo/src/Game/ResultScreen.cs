@@ -100,7 +100,7 @@ namespace Tubo.Game
 					mPressOfs[0] = 1;
 					if (mReleaseFlag)
 					{
-						Swap(new TitleScreen(TitleScreen.f.STYLE));
+						Swap(new TitleScreen(TitleScreen.STATE.STYLE));
 					}
 				}
 			}

@@ -19,7 +19,7 @@ namespace Tubo.Purchase
 	/// </summary>
 	public class PurchaseScreen : BasicGameScreen
 	{
-		public enum c
+		public enum STATE
 		{
 			NONE = 0,
 			INFO,
@@ -37,7 +37,7 @@ namespace Tubo.Purchase
 		/// </summary>
 		private bool busy = false;										// ビジィーフラグ
 
-		private c state;												// 状態管理
+		private STATE state;											// 状態管理
 		private Common1Dialog common1;									// ダイアログ管理1
 		private Common2Dialog common2;									// ダイアログ管理2
 		private AddonDialog addon;										// ダイアログ管理3
@@ -67,7 +67,7 @@ namespace Tubo.Purchase
 		/// </summary>
 		public override void Setup()
 		{
-			state = c.INFO;
+			state = STATE.INFO;
 
 			// 説明ダイアログの作成
 			CreateInfo();
@@ -84,10 +84,10 @@ namespace Tubo.Purchase
 			
 			switch(state)
 			{
-				case c.INFO:								// 説明
+				case STATE.INFO:							// 説明
 					// 常駐制御
 					break;
-				case c.CHECK:								// チェック
+				case STATE.CHECK:							// チェック
 					// Both product and ticket info must be complete before the list is built,
 					// because TicketUpdate and AddonDialog read ProductList.
 					if(PurchaseGlobal.Purchase.IsProductInfoComplete && PurchaseGlobal.Purchase.IsTicketInfoComplete)
@@ -95,7 +95,7 @@ namespace Tubo.Purchase
 						StorageGlobal.TicketUpdate(PurchaseGlobal.Purchase.ProductList);
 						
 						// アドオン一覧ダイアログの作成
-						state = c.ADDONLIST;
+						state = STATE.ADDONLIST;
 						CreateAddon();
 					}
 					
@@ -126,19 +126,19 @@ namespace Tubo.Purchase
 							if(PurchaseGlobal.Purchase.Result == CommonDialogResult.Cancelled)
 							{	// キャンセル
 								// 説明ダイアログの作成
-								state = c.INFO;
+								state = STATE.INFO;
 								CreateInfo();
 							}
 							else if(PurchaseGlobal.Purchase.Result != CommonDialogResult.OK)
 							{	// エラー
 								// チェックエラーダイアログの作成
-								state = c.CHECK_ERROR;
+								state = STATE.CHECK_ERROR;
 								CreateCheckError();
 							}
 						}
 					}
 					break;
-				case c.PURCHASE:							// 購入
+				case STATE.PURCHASE:						// 購入
 					if(!busy)
 					{	// 処理中がなければ
 						// With an empty cart no request is made and state stays PURCHASE until a
@@ -168,14 +168,14 @@ namespace Tubo.Purchase
 								{	// 全てが取得できたら
 									// EXIT is only a placeholder; it is overwritten in both
 									// branches below.
-									state = c.EXIT;
+									state = STATE.EXIT;
 
 									// If no ticket is held yet the list is shown again; otherwise
 									// play resumes at the next stage.
 									if(!GameGlobal.IsTicket())
 									{
 										// アドオン一覧ダイアログの作成
-										state = c.ADDONLIST;
+										state = STATE.ADDONLIST;
 										CreateAddon();
 									}
 									else
@@ -192,7 +192,7 @@ namespace Tubo.Purchase
 								if(!GameGlobal.IsTicket())
 								{
 									// アドオン一覧ダイアログの作成
-									state = c.ADDONLIST;
+									state = STATE.ADDONLIST;
 									CreateAddon();
 								}
 								else
@@ -204,16 +204,16 @@ namespace Tubo.Purchase
 							else
 							{	// エラー
 								// 購入エラーダイアログの作成
-								state = c.PURCHASE_ERROR;
+								state = STATE.PURCHASE_ERROR;
 								CreatePurchaseError();
 							}
 						}
 					}
 					break;
-				case c.PURCHASE_ERROR:						// 購入エラー
+				case STATE.PURCHASE_ERROR:					// 購入エラー
 					// 常駐制御
 					break;
-				case c.EXIT:								// 終了
+				case STATE.EXIT:							// 終了
 					// 常駐制御
 					break;
 			}
@@ -255,7 +255,7 @@ namespace Tubo.Purchase
 				{
 					common2.Hide();
 					
-					Swap(new TitleScreen(TitleScreen.f.STYLE));
+					Swap(new TitleScreen(TitleScreen.STATE.STYLE));
 				}
 			};
 			common2.OK.ButtonAction += delegate(object sender, TouchEventArgs e) {
@@ -264,7 +264,7 @@ namespace Tubo.Purchase
 					common2.Hide();
 					
 					// Only the state changes here; Proc starts the fetch on the next frame.
-					state = c.CHECK;
+					state = STATE.CHECK;
 				}
 			};
 			common2.Show();
@@ -294,7 +294,7 @@ namespace Tubo.Purchase
 				{
 					addon.Hide();
 
-					Swap(new TitleScreen(TitleScreen.f.STYLE));
+					Swap(new TitleScreen(TitleScreen.STATE.STYLE));
 				}
 			};
 			addon.OK.ButtonAction += delegate(object sender, TouchEventArgs e) {
@@ -306,7 +306,7 @@ namespace Tubo.Purchase
 
 					addon.Hide();
 
-					state = c.PURCHASE;
+					state = STATE.PURCHASE;
 				}
 			};
 			addon.Show();
@@ -336,7 +336,7 @@ namespace Tubo.Purchase
 				{
 					common2.Hide();
 
-					state = c.INFO;
+					state = STATE.INFO;
 					CreateInfo();
 				}
 			};
@@ -346,7 +346,7 @@ namespace Tubo.Purchase
 					common2.Hide();
 					
 					// Retry goes back to CHECK; parts already complete are not requested again.
-					state = c.CHECK;
+					state = STATE.CHECK;
 				}
 			};
 			common2.Show();
@@ -378,7 +378,7 @@ namespace Tubo.Purchase
 					
 					// After a purchase error the flow returns to CHECK, so data is reread and the
 					// list rebuilt; the remaining cart is not retried.
-					state = c.CHECK;
+					state = STATE.CHECK;
 				}
 			};
 			common1.Show();

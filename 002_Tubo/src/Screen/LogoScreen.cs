@@ -66,7 +66,7 @@ namespace Tubo.Screen
 				// Leaves after 91 counted frames, or earlier on a touch release.
 				if(90 < mCount || mReleaseFlag)
 				{
-					Swap(new TitleScreen(TitleScreen.f.TOP));
+					Swap(new TitleScreen(TitleScreen.STATE.TOP));
 				}
 			}
 		}

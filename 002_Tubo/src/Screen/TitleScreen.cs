@@ -19,7 +19,7 @@ namespace Tubo.Screen
 	/// </summary>
 	public class TitleScreen : BasicGameScreen
 	{
-		public enum f
+		public enum STATE
 		{
 			TOP = 0,
 			STYLE = 1,
@@ -30,7 +30,7 @@ namespace Tubo.Screen
 		/// Row 0 is Japanese and row 1 English; index 0 is the top background and index 1 the style
 		/// background, shared by both languages.
 		/// </summary>
-		private string[][] mImageTtile = new string[][]
+		private string[][] mImageTitle = new string[][]
 		{
 			new string[]
 			{
@@ -117,12 +117,12 @@ namespace Tubo.Screen
 		/// uses the first three.
 		/// </summary>
 		private int[] mPress = new int[8];
-		private f mState;
+		private STATE mState;
 		
 		/// <summary>
 		/// コンストラクタ
 		/// </summary>
-		public TitleScreen(f state) : base("title")
+		public TitleScreen(STATE state) : base("title")
 		{
 			if(LanguageManager.IsJapanese())
 			{
@@ -150,7 +150,7 @@ namespace Tubo.Screen
 				mManager.Dispose(v);
 			}
 			
-			foreach(var v in mImageTtile[mLanguage])
+			foreach(var v in mImageTitle[mLanguage])
 			{
 				mManager.Dispose(v);
 			}
@@ -161,7 +161,7 @@ namespace Tubo.Screen
 		/// </summary>
 		public override void Entry()
 		{
-			foreach(var v in mImageTtile[mLanguage])
+			foreach(var v in mImageTitle[mLanguage])
 			{
 				mReader.Request(v);
 			}
@@ -187,10 +187,10 @@ namespace Tubo.Screen
 
 			switch(mState)
 			{
-				case f.TOP:						// トップ
+				case STATE.TOP:					// トップ
 					ProcTop();
 					break;
-				case f.STYLE:					// スタイル
+				case STATE.STYLE:				// スタイル
 					ProcStyle();
 					break;
 			}
@@ -203,8 +203,8 @@ namespace Tubo.Screen
 		{
 			switch(mState)
 			{
-				case f.TOP:						// トップ
-					g.drawBitmap(mManager.GetImage(mImageTtile[mLanguage][0]), 0, 0);
+				case STATE.TOP:					// トップ
+					g.drawBitmap(mManager.GetImage(mImageTitle[mLanguage][0]), 0, 0);
 					for(int i = 0; i < mRectTop.Length; i ++)
 					{
 						// Example: movie button pressed gives index 1 * 2 + 1 = 3, btn_movie01.
@@ -212,8 +212,8 @@ namespace Tubo.Screen
 							(int)(mRectTop[i].X), (int)(mRectTop[i].Y));
 					}
 					break;
-				case f.STYLE:					// スタイル
-					g.drawBitmap(mManager.GetImage(mImageTtile[mLanguage][1]), 0, 0);
+				case STATE.STYLE:				// スタイル
+					g.drawBitmap(mManager.GetImage(mImageTitle[mLanguage][1]), 0, 0);
 					for(int i = 0; i < mRectStyle.Length; i ++)
 					{
 						g.drawBitmap(mManager.GetImage(mImageStyle[i * 2 + mPress[i]]),
@@ -249,7 +249,7 @@ namespace Tubo.Screen
 					mPress[0] = 1;
 					if(mReleaseFlag)
 					{
-						mState = f.STYLE;
+						mState = STATE.STYLE;
 						PressClear();
 					}
 				}
@@ -334,7 +334,7 @@ namespace Tubo.Screen
 					mPress[7] = 1;
 					if(mReleaseFlag)
 					{
-						mState = f.TOP;
+						mState = STATE.TOP;
 
 						PressClear();
 					}
