@@ -132,7 +132,7 @@ namespace FentaLin.Graphics
 		{
 			// Fits v inside the screen. A zero component gives infinity, which falls back to a
 			// scale of 1.
-			float r = (float)Math.Min(Width / v.X, Height / v.Y);
+			float r = Math.Min(Width / v.X, Height / v.Y);
 			if (float.IsInfinity(r))
 			{
 				r = 1.0f;
@@ -144,7 +144,7 @@ namespace FentaLin.Graphics
 		public static float GetMaxScale(Vector2 v)
 		{
 			// Covers the screen with v. For 960x544 and v=(480,544), max(2, 1) gives 2.
-			float r = (float)Math.Max(Width / v.X, Height / v.Y);
+			float r = Math.Max(Width / v.X, Height / v.Y);
 			if (float.IsInfinity(r))
 			{
 				r = 1.0f;

@@ -178,8 +178,7 @@ namespace FentaLin.Network
 		{
 			// レスポンスがある場合
 			if (e.Status == WebExceptionStatus.ProtocolError) {
-				var response = (HttpWebResponse)e.Response;
-				mHttpWebResponse = response;
+				mHttpWebResponse = (HttpWebResponse)e.Response;
 			}
 			
 			switch (e.Status) {

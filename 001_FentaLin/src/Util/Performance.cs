@@ -78,7 +78,7 @@ namespace FentaLin.Util
 
 		public override string ToString()
 		{
-			return string.Format("{0,6:F2}fps {1,6:F2}% {2,6:F2}% {3,6:F3}M[{4}]", this.Fps, this.UpdateCost, this.RenderCost, (float)GC.GetTotalMemory(false) / 1024.0f / 1024.0f, GC.CollectionCount(0));
+			return string.Format("{0,6:F2}fps {1,6:F2}% {2,6:F2}% {3,6:F3}M[{4}]", this.Fps, this.UpdateCost, this.RenderCost, GC.GetTotalMemory(false) / 1024.0f / 1024.0f, GC.CollectionCount(0));
 		}
 	}
 }

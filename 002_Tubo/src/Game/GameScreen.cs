@@ -547,7 +547,7 @@ namespace Tubo.Game {
 								tubo_ctr[i, (int)TuboInfo.TBC_ALPHA1] = 255;
 							}
 							g.setAlpha(tubo_ctr[i, (int)TuboInfo.TBC_ALPHA1]);
-							g.drawScaledBitmap(mManager.GetImage(mImageGame[1 + tubo_ctr[i, (int)TuboInfo.TBC_OFS]]), GameGlobal.Data[i][(int)TuboData.XPOS], GameGlobal.Data[i][(int)TuboData.YPOS], (float)(tubo_ctr[i, (int)TuboInfo.TBC_FRAME] + 5 + tubo_ctr[i, (int)TuboInfo.TBC_CNT] / 6) / (float)GameGlobal.Data[i][(int)TuboData.FRAME]);
+							g.drawScaledBitmap(mManager.GetImage(mImageGame[1 + tubo_ctr[i, (int)TuboInfo.TBC_OFS]]), GameGlobal.Data[i][(int)TuboData.XPOS], GameGlobal.Data[i][(int)TuboData.YPOS], (float)(tubo_ctr[i, (int)TuboInfo.TBC_FRAME] + 5 + tubo_ctr[i, (int)TuboInfo.TBC_CNT] / 6) / GameGlobal.Data[i][(int)TuboData.FRAME]);
 							g.setAlpha(255);
 							g.drawBitmapCenter(mManager.GetImage(mImageGame[tubo_ctr[i, (int)TuboInfo.TBC_OFS]]), GameGlobal.Data[i][(int)TuboData.XPOS], GameGlobal.Data[i][(int)TuboData.YPOS]);
 							// A point left untouched until its life ends moves to the 5-frame

@@ -131,10 +131,8 @@ namespace Tubo.Game
 				}
 				else
 				{
-					string[] item = new string[1];
-					item[0] = "<br>";
 					// Text with "<br>" but fewer than two non-empty parts makes details[1] throw.
-					string[] details = info.Split(item, StringSplitOptions.RemoveEmptyEntries);
+					string[] details = info.Split(new string[] {"<br>"}, StringSplitOptions.RemoveEmptyEntries);
 					
 					g.drawString(details[0], 20, 55+y-7);
 					g.drawString(details[1], 20, 55+y+7);

@@ -251,7 +251,7 @@ namespace Tubo.UI
 			InitializeWidget();
 			// Width is 80% of the screen, truncated to whole pixels; for example, 854 * 0.8 =
 			// 683.2 becomes 683.
-			this.Width = (float)((int)(DalvitixGraphicsContext.Width * 0.8));
+			this.Width = (int)(DalvitixGraphicsContext.Width * 0.8);
 			// Keeps the height from the layout (465 in landscape) but never taller than the
 			// screen.
 			this.Height = Math.Min(this.Height, DalvitixGraphicsContext.Height);

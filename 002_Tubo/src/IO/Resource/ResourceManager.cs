@@ -22,8 +22,7 @@ namespace Tubo.IO.Resource
 		/// </summary>
 		public static ResourceManager CreateInstance()
 		{
-			ResourceManager instance = new ResourceManager();
-			return instance;
+			return new ResourceManager();
 		}
 		/// <summary>
 		/// Chooses the resource type from the extension; other extensions give null and nothing is
