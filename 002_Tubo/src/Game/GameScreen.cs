@@ -2,6 +2,7 @@ namespace Tubo.Game {
 
 	using System;
 	using Tubo.Audio;
+	using Tubo.Graphics;
 	using Tubo.Screen;
 	using FentaLin.Graphics;
 
@@ -880,10 +881,10 @@ namespace Tubo.Game {
 			
 			// エリア外描画
 			g.setColor(0xff000000);
-			g.fillRect(0, 0, -50, 455);
-			g.fillRect(320, 0, 50, 455);
-			g.fillRect(0, 0, 320, -50);
-			g.fillRect(0, 455, 320, 50);
+			g.fillRect(0, 0, -50, TuboGraphics.Height);
+			g.fillRect(TuboGraphics.Width, 0, 50, TuboGraphics.Height);
+			g.fillRect(0, 0, TuboGraphics.Width, -50);
+			g.fillRect(0, TuboGraphics.Height, TuboGraphics.Width, 50);
 		}
 		
 		/// <summary>

@@ -27,9 +27,9 @@ namespace Tubo.Game
 			mData = new List<int[]>();
 			foreach (int[] data in GameGlobal.Data)
 			{
-				// Only entries whose eighth field is not -1 carry a tip; that field is a one-based
+				// Only entries whose SPECIAL field is not -1 carry a tip; that field is a one-based
 				// index into the tip tables.
-				if (data[7] != -1)
+				if (data[(int)GameScreen.TuboData.SPECIAL] != -1)
 				{
 					mData.Add(data);
 				}
@@ -88,13 +88,13 @@ namespace Tubo.Game
 			
 			foreach (int[] data in mData)
 			{
-				int x = data[0];
-				int y = data[1];
+				int x = data[(int)GameScreen.TuboData.XPOS];
+				int y = data[(int)GameScreen.TuboData.YPOS];
 				
 				g.drawBitmapCenter(mManager.GetImage(GameScreen.mImageGame[6]), x, y);
-				// A ninth field of 0 places the tip panel below the marker, any other value places
-				// it 76 pixels above.
-				if (data[8] == 0)
+				// A DIR field of 0 places the tip panel below the marker, any other value places it
+				// 76 pixels above.
+				if (data[(int)GameScreen.TuboData.DIR] == 0)
 				{
 					y += 12;
 				}
@@ -102,7 +102,7 @@ namespace Tubo.Game
 				{
 					y -= 76;
 				}
-				int idx = data[7]-1;
+				int idx = data[(int)GameScreen.TuboData.SPECIAL]-1;
 				
 				string title, info;
 				if (LanguageManager.IsJapanese())

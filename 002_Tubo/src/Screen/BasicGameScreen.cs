@@ -42,7 +42,7 @@ namespace Tubo.Screen {
 				// TUBO はランドスケープで良いので固定に設定
 				mRotate = Rotate.RIGHT;
 				g.mDalvitixGraphics.RotationZ = DalvitixMotion.GetRotationZ(0.0f, mRotate);
-				g.mDalvitixGraphics.Scale = DalvitixGraphicsContext.GetMinScale(new Vector2(455, 320));
+				g.mDalvitixGraphics.Scale = DalvitixGraphicsContext.GetMinScale(new Vector2(TuboGraphics.Height, TuboGraphics.Width));
 
 				// 切り替えアニメーション (ストップウォッチの生成)
 				mStopwatch = new Stopwatch();
@@ -71,8 +71,8 @@ namespace Tubo.Screen {
 						Vector3 p = g.DalvitixGraphics.NormalizedToWorld(DalvitixGraphicsContext.ToWorld(data));
 						// Turns world coordinates into game coordinates, whose origin is the
 						// top-left corner with Y going down.
-						mPressX = 160 + (int)p.X;
-						mPressY = (215 + 12) - (int)p.Y;
+						mPressX = TuboGraphics.OffsetX + (int)p.X;
+						mPressY = TuboGraphics.OffsetY - (int)p.Y;
 						mPressFlag = true;
 						break;
 					case TouchStatus.Up:
@@ -126,12 +126,12 @@ namespace Tubo.Screen {
 				case Rotate.VFLIP:
 					// The view never turns to portrait; only the scale target changes.
 					isChange = false;
-					s = DalvitixGraphicsContext.GetMinScale(new Vector2(320, 455));
+					s = DalvitixGraphicsContext.GetMinScale(new Vector2(TuboGraphics.Width, TuboGraphics.Height));
 					break;
 				case Rotate.LEFT:
 				case Rotate.RIGHT:
 					isChange = true;
-					s = DalvitixGraphicsContext.GetMinScale(new Vector2(455, 320));
+					s = DalvitixGraphicsContext.GetMinScale(new Vector2(TuboGraphics.Height, TuboGraphics.Width));
 					break;
 				}
 				
@@ -156,7 +156,7 @@ namespace Tubo.Screen {
 				g.setColor(0xffffffff);
 				g.setFontSize(20);
 				// Drawn after base.Render, so it sits on top of the black loading fill.
-				g.drawString("NowLoading", 0, 455);
+				g.drawString("NowLoading", 0, TuboGraphics.Height);
 			}
 		}
 	}
