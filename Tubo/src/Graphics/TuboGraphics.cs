@@ -113,16 +113,16 @@ namespace Tubo.Graphics
 		/// <param name="image">image.</param>
 		/// <param name="x">The x coordinate.</param>
 		/// <param name="y">The y coordinate.</param>
-		/// <param name="dx">The x coordinate on image.</param>
-		/// <param name="dy">The y coordinate on image.</param>
+		/// <param name="sx">The x coordinate on image.</param>
+		/// <param name="sy">The y coordinate on image.</param>
 		/// <param name="w">The width.</param>
 		/// <param name="h">The height.</param>
-		public void drawClipBitmap(DalvitixImage image, int x, int y, int dx, int dy, int w, int h)
+		public void drawClipBitmap(DalvitixImage image, int x, int y, int sx, int sy, int w, int h)
 		{
 			x -= OffsetX;
 			y = OffsetY-y;
 			// Destination size equals the clip size, so the region is drawn unscaled.
-			mDalvitixGraphics.DrawImage(image, x, y, w, h, dx, dy, w, h, 0, DalvitixInversion.NONE, DalvitixAnchor.LT);
+			mDalvitixGraphics.DrawImage(image, x, y, w, h, sx, sy, w, h, 0, DalvitixInversion.NONE, DalvitixAnchor.LT);
 		}
 		/// <summary>
 		/// 画像を中央に描画します.

@@ -14,7 +14,7 @@ namespace Tubo.IO.Resource
 		/// </summary>
 		private int mLoadCount;
 		private string mName;
-		private string mPrefix;
+		private string mExtension;
 		/// <summary>
 		/// Dispose this instance.
 		/// </summary>
@@ -47,14 +47,14 @@ namespace Tubo.IO.Resource
 			}
 		}
 		/// <summary>
-		/// mPrefixのゲッタです.
+		/// mExtensionのゲッタです.
 		/// </summary>
-		/// <value>The prefix.</value>
-		public string Prefix
+		/// <value>The extension.</value>
+		public string Extension
 		{
 			get
 			{
-				return mPrefix;
+				return mExtension;
 			}
 		}
 		/// <summary>
@@ -65,7 +65,7 @@ namespace Tubo.IO.Resource
 		{
 			mLoadCount = 0;
 			mName = name;
-			mPrefix = ToPrefix(name);
+			mExtension = ToExtension(name);
 		}
 		/// <summary>
 		/// Returns true only on the first successful reference, so the caller stores the resource
@@ -105,7 +105,7 @@ namespace Tubo.IO.Resource
 		}
 		public override string ToString()
 		{
-			return "Count="+mLoadCount+" Path="+mName+" Prefix="+mPrefix;
+			return "Count="+mLoadCount+" Path="+mName+" Extension="+mExtension;
 		}
 		/// <summary>
 		/// Strips the last extension; "a.b.png" gives "a.b", and a name with no dot is returned
@@ -124,7 +124,7 @@ namespace Tubo.IO.Resource
 		/// Lowercased extension used to choose the resource type; "x.PNG" gives "png", no dot gives
 		/// "".
 		/// </summary>
-		public static string ToPrefix(string name)
+		public static string ToExtension(string name)
 		{
 			int idx = name.LastIndexOf(".");
 			if (idx != -1)

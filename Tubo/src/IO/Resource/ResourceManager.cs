@@ -30,18 +30,18 @@ namespace Tubo.IO.Resource
 		/// </summary>
 		protected override AbstractResource Factory(Request request)
 		{
-			string prefix = AbstractResource.ToPrefix(request.Path);
-			if (prefix != null)
+			string extension = AbstractResource.ToExtension(request.Path);
+			if (extension != null)
 			{
-				if (prefix.Equals("png") || prefix.Equals("jpg"))
+				if (extension.Equals("png") || extension.Equals("jpg"))
 				{
 					return new ResImage(request.Path);
 				}
-				if (prefix.Equals("mp3"))
+				if (extension.Equals("mp3"))
 				{
 					return new ResAudioMp3(request.Path);
 				}
-				if (prefix.Equals("wav"))
+				if (extension.Equals("wav"))
 				{
 					return new ResAudioWav(request.Path);
 				}
@@ -61,7 +61,7 @@ namespace Tubo.IO.Resource
 				resource = Get(name);
 			}
 			// Returns null when the name refers to a non-image resource or to none.
-			if (resource != null && (resource.Prefix.Equals("png") || resource.Prefix.Equals("jpg")))
+			if (resource != null && (resource.Extension.Equals("png") || resource.Extension.Equals("jpg")))
 			{
 				return resource.Data as DalvitixImage;
 			}
@@ -77,7 +77,7 @@ namespace Tubo.IO.Resource
 				resource = Get(name);
 			}
 			// Returns null when the name refers to a non-audio resource or to none.
-			if (resource != null && (resource.Prefix.Equals("mp3") || resource.Prefix.Equals("wav")))
+			if (resource != null && (resource.Extension.Equals("mp3") || resource.Extension.Equals("wav")))
 			{
 				return resource.Data as AbstractDalvitixAudioData;
 			}
