@@ -270,12 +270,12 @@ namespace Tubo.Tests
 		public void PerformanceRefreshesAfterHalfASecond()
 		{
 			Performance performance = new Performance();
-			performance.BiginUpdate();
-			performance.BiginRender();
+			performance.BeginUpdate();
+			performance.BeginRender();
 			Assert.False(performance.Finish());
 			Thread.Sleep(550);
-			performance.BiginUpdate();
-			performance.BiginRender();
+			performance.BeginUpdate();
+			performance.BeginRender();
 			Assert.True(performance.Finish());
 			Assert.InRange(performance.Fps, 3.0f, 4.0f);
 			Assert.False(performance.Finish());

@@ -75,11 +75,11 @@ namespace FentaLin
 			// while the later stages still run.
 			try
 			{
-				UpdateBigin();
+				UpdateBegin();
 			}
 			catch (Exception exception)
 			{
-				Debug.Log("FentaLin.DalvitixFramework.Run: UpdateBigin Exception\n" + exception);
+				Debug.Log("FentaLin.DalvitixFramework.Run: UpdateBegin Exception\n" + exception);
 				Error(exception);
 			}
 
@@ -110,11 +110,11 @@ namespace FentaLin
 
 			try
 			{
-				RenderBigin();
+				RenderBegin();
 			}
 			catch (Exception exception)
 			{
-				Debug.Log("FentaLin.DalvitixFramework.Run: RenderBigin Exception\n" + exception);
+				Debug.Log("FentaLin.DalvitixFramework.Run: RenderBegin Exception\n" + exception);
 				Error(exception);
 			}
 
@@ -163,7 +163,7 @@ namespace FentaLin
 		protected virtual void Terminate()
 		{ }
 
-		protected virtual void UpdateBigin()
+		protected virtual void UpdateBegin()
 		{ }
 
 		protected virtual void Update()
@@ -176,7 +176,7 @@ namespace FentaLin
 		protected virtual void UpdateEnd()
 		{ }
 
-		protected virtual void RenderBigin()
+		protected virtual void RenderBegin()
 		{ }
 
 		protected virtual void Render()

@@ -53,9 +53,9 @@ namespace FentaLin
 			this.mFpsImage = DalvitixImage.CreateTextImage(this.mPerformance.ToString(), new DalvitixFont(24), new Sce.PlayStation.Core.Imaging.ImageColor(255, 64, 64, 255));
 		}
 
-		protected override void UpdateBigin()
+		protected override void UpdateBegin()
 		{
-			this.mPerformance.BiginUpdate();
+			this.mPerformance.BeginUpdate();
 		}
 
 		protected override void UpdateEnd()
@@ -63,9 +63,9 @@ namespace FentaLin
 			
 		}
 
-		protected override void RenderBigin()
+		protected override void RenderBegin()
 		{
-			this.mPerformance.BiginRender();
+			this.mPerformance.BeginRender();
 
 			// Lays a faint white tint over the whole screen beneath the game drawing.
 			if (this.mDisplay)

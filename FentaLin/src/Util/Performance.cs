@@ -41,9 +41,9 @@ namespace FentaLin.Util
 			this.mStopwatch = null;
 		}
 
-		public void BiginUpdate() { this.mDataTemp[3] = this.mStopwatch.ElapsedTicks; }
+		public void BeginUpdate() { this.mDataTemp[3] = this.mStopwatch.ElapsedTicks; }
 
-		public void BiginRender() { this.mDataTemp[4] = this.mStopwatch.ElapsedTicks; }
+		public void BeginRender() { this.mDataTemp[4] = this.mStopwatch.ElapsedTicks; }
 
 		public bool Finish()
 		{
@@ -52,7 +52,7 @@ namespace FentaLin.Util
 			++this.mDataTemp[0];
 			this.mDataTemp[5] = this.mStopwatch.ElapsedTicks;
 			// Update cost runs from update start to render start and render cost from render start
-			// to Finish, so BiginUpdate, BiginRender and Finish must be called in that order.
+			// to Finish, so BeginUpdate, BeginRender and Finish must be called in that order.
 			this.mDataTemp[1] += (this.mDataTemp[4] - this.mDataTemp[3]);
 			this.mDataTemp[2] += (this.mDataTemp[5] - this.mDataTemp[4]);
 

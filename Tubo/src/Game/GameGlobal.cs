@@ -12,7 +12,7 @@ namespace Tubo.Game {
 		private int mStage;
 		private int mScore;
 		private int mTimer;
-		private int mUpdateFlame;
+		private int mUpdateFrame;
 
 		private string mLabel;
 		private string mRootPathPrimary;
@@ -61,8 +61,8 @@ namespace Tubo.Game {
 			get { return mInstance.mStageMax; }
 		}
 
-		public static int UpdateFlame {
-			get { return mInstance.mUpdateFlame; }
+		public static int UpdateFrame {
+			get { return mInstance.mUpdateFrame; }
 		}
 
 		public static string[] File {
@@ -114,12 +114,12 @@ namespace Tubo.Game {
 			// so it must run first.
 			mInstance.ReadGame();
 			mInstance.ReadStage();
-			mInstance.mUpdateFlame = 1;
+			mInstance.mUpdateFrame = 1;
 
-			// mLabel が "GAL000" の時は mUpdateFlame = 1 で固定
+			// mLabel が "GAL000" の時は mUpdateFrame = 1 で固定
 			if (!mInstance.mLabel.Equals("GAL000")) {
 				// Every label except "GAL000" uses 2.
-				mInstance.mUpdateFlame = 2;
+				mInstance.mUpdateFrame = 2;
 			}
 		}
 

@@ -132,7 +132,7 @@ namespace Tubo.Game {
 		private bool anim_play = false;					// アニメーション実行フラグ
 		private int anim_cnt = 0;						// アニメーションカウント
 		private int anim_flag = 0;						// アニメーションフラグ(0:正 1:逆)
-		private int anim_flame = 0;						// アニメーションフレーム
+		private int anim_frame = 0;						// アニメーションフレーム
 		
 		private System.Collections.Generic.IList<DalvitixImage> anim;	// アニメーションデータ
 		
@@ -192,7 +192,7 @@ namespace Tubo.Game {
 			anim_play = false;
 			anim_cnt = 0;
 			anim_flag = 0;
-			anim_flame = 0;
+			anim_frame = 0;
 			
 			add_score_flag = false;
 			add_timer_flag = false;
@@ -892,10 +892,10 @@ namespace Tubo.Game {
 		/// </summary>
 		private void drawAnim() {
 			// The animation runs forward to the last frame, then back to 0, stepping once every
-			// UpdateFlame frames. It rests at frame 0 when idle.
+			// UpdateFrame frames. It rests at frame 0 when idle.
 			int max = anim.Count-1;
-			anim_flame++;
-			if(anim_flame % GameGlobal.UpdateFlame == 0) {
+			anim_frame++;
+			if(anim_frame % GameGlobal.UpdateFrame == 0) {
 				if(anim_play) {
 					if(anim_flag == 0) {
 						anim_cnt++;
